@@ -1,0 +1,10 @@
+namespace GALREVAN.WidgetMng.Models
+{
+	/// <summary>
+	/// Which items an export writes: those whose Id is in Ids, or all where Ids is missing or empty.
+	/// </summary>
+	public class LayoutQueryModel
+	{
+		public List<Guid> Ids { get; set; }
+	}
+}
