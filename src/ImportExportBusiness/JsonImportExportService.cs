@@ -36,7 +36,9 @@ namespace GALREVAN.WidgetMng.ImportExportBusiness
 			aes.Key = _key;
 			var cipherText = aes.EncryptCbc(json, aes.IV);
 			Directory.CreateDirectory(Path.GetDirectoryName(filePath));
-			await File.WriteAllTextAsync(filePath, Convert.ToBase64String([.. aes.IV, .. cipherText]));
+			// Written aside and moved in whole, so the file is there only once it is complete.
+			await File.WriteAllTextAsync(filePath + ".part", Convert.ToBase64String([.. aes.IV, .. cipherText]));
+			File.Move(filePath + ".part", filePath, true);
 		}
 
 		/// <summary>
