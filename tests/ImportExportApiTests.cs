@@ -121,14 +121,14 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 			return items.OrderBy(item => item["id"]).ToList();
 		}
 
-		/// <summary>
-		/// A file as the README describes it: base64 of the IV and the AES-CBC ciphertext.
-		/// </summary>
 		private static MultipartFormDataContent Upload(byte[] file)
 		{
 			return new MultipartFormDataContent { { new ByteArrayContent(file), "file", "items.json" } };
 		}
 
+		/// <summary>
+		/// A file as the README describes it: base64 of the IV and the AES-CBC ciphertext.
+		/// </summary>
 		private static byte[] Encrypt(object items)
 		{
 			using var aes = Aes.Create();
