@@ -29,8 +29,13 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 			var client = Client(Guid.NewGuid());
 			var items = new[] { Item("first", body), Item("second", body) };
 			await Import(client, route, items);
-			Assert.Equal(HttpStatusCode.OK, (await Export(client, route)).StatusCode);
-			Assert.Equal(Sorted(items), await ExportedItems(client, route));
+			var export = await Data(await Export(client, route));
+			Assert.Equal(Sorted(items), await ExportedItems(client, route, export));
+			// An export is looked up by its own file name, also on a later day than it was written.
+			var path = export.GetProperty("filePath").GetString();
+			var earlierName = $"{Path.GetFileName(path).Split('_')[0]}_20000101.json";
+			File.Move(path, Path.Combine(Path.GetDirectoryName(path), earlierName));
+			Assert.Equal("Exists", (await Data(await client.GetAsync($"v1/{route}/jobs/export/{earlierName}"))).GetProperty("state").GetString());
 		}
 
 		[Fact]
@@ -49,8 +54,7 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 			var otherItems = new[] { Item("other") };
 			await Import(Client(user), "layouts", new[] { Item("own") });
 			await Import(other, "layouts", otherItems);
-			Assert.Equal(HttpStatusCode.OK, (await Export(other, "layouts")).StatusCode);
-			Assert.Equal(Sorted(otherItems), await ExportedItems(other, "layouts"));
+			Assert.Equal(Sorted(otherItems), await ExportedItems(other, "layouts", await Data(await Export(other, "layouts"))));
 		}
 
 		[Fact]
@@ -60,13 +64,12 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 			var first = Item("first");
 			var second = Item("second");
 			await Import(client, "layouts", new[] { first });
-			Assert.Equal(HttpStatusCode.OK, (await Export(client, "layouts")).StatusCode);
-			Assert.Equal(Sorted(new[] { first }), await ExportedItems(client, "layouts"));
+			var export = await Data(await Export(client, "layouts"));
+			Assert.Equal(Sorted(new[] { first }), await ExportedItems(client, "layouts", export));
 			await Import(client, "layouts", new[] { second });
 			Assert.Equal(HttpStatusCode.BadRequest, (await Export(client, "layouts")).StatusCode);
-			Assert.Equal(Sorted(new[] { first }), await ExportedItems(client, "layouts"));
-			Assert.Equal(HttpStatusCode.OK, (await Export(client, "layouts", force: true)).StatusCode);
-			Assert.Equal(Sorted(new[] { first, second }), await ExportedItems(client, "layouts"));
+			Assert.Equal(Sorted(new[] { first }), await ExportedItems(client, "layouts", export));
+			Assert.Equal(Sorted(new[] { first, second }), await ExportedItems(client, "layouts", await Data(await Export(client, "layouts", force: true))));
 		}
 
 		[Fact]
@@ -75,8 +78,8 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 			var client = Client(Guid.NewGuid());
 			var items = new[] { Item("kept"), Item("left out") };
 			await Import(client, "layouts", items);
-			Assert.Equal(HttpStatusCode.OK, (await Export(client, "layouts", $"{{\"ids\":[\"{items[0]["id"]}\"]}}")).StatusCode);
-			Assert.Equal(Sorted(new[] { items[0] }), await ExportedItems(client, "layouts"));
+			var export = await Data(await Export(client, "layouts", $"{{\"ids\":[\"{items[0]["id"]}\"]}}"));
+			Assert.Equal(Sorted(new[] { items[0] }), await ExportedItems(client, "layouts", export));
 		}
 
 		[Fact]
@@ -87,8 +90,7 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 			await Import(client, "layouts", new[] { item });
 			item["name"] = "new";
 			await Import(client, "layouts", new[] { item });
-			Assert.Equal(HttpStatusCode.OK, (await Export(client, "layouts")).StatusCode);
-			Assert.Equal(Sorted(new[] { item }), await ExportedItems(client, "layouts"));
+			Assert.Equal(Sorted(new[] { item }), await ExportedItems(client, "layouts", await Data(await Export(client, "layouts"))));
 		}
 
 		[Fact]
@@ -169,11 +171,12 @@ namespace GALREVAN.WidgetMng.Apis.Tests
 		}
 
 		/// <summary>
-		/// Waits for today's export file and answers its items as decrypt-json reads them.
+		/// Waits for the file of an accepted export and answers its items as decrypt-json reads them.
 		/// </summary>
-		private static async Task<List<Dictionary<string, string>>> ExportedItems(HttpClient client, string route)
+		private static async Task<List<Dictionary<string, string>>> ExportedItems(HttpClient client, string route, JsonElement export)
 		{
-			var file = await WaitFor(client, $"v1/{route}/jobs/export/today", "Exists");
+			var fileName = Path.GetFileName(export.GetProperty("filePath").GetString());
+			var file = await WaitFor(client, $"v1/{route}/jobs/export/{fileName}", "Exists");
 			var items = await Data(await client.PostAsync($"v1/{route}/decrypt-json", Upload(File.ReadAllBytes(file.GetProperty("filePath").GetString()))));
 			return Sorted(items.Deserialize<List<Dictionary<string, string>>>());
 		}

@@ -119,14 +119,10 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 				// For any action other than "export" the file stays empty and id alone identifies
 				// the job.
 				var file = string.Empty;
-				//In case of exporting action, we will get file name based on current date
+				//In case of exporting action, id is the export's file name
 				if (actionName == "export")
 				{
-					// The name is rebuilt from today's date, so an export queued before midnight
-					// is looked up under the next day's name after midnight; this must match the
-					// pattern used in ExportLayoutJson.
-					var date = DateTime.Now.ToString("yyyyMMdd");
-					file = $"layouts_{date}.json";
+					file = id;
 				}
 				return BuildJobResponse(appId, id, file);
 			});

@@ -22,8 +22,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 		private readonly IHostEnvironment _hostEnvironment;
 		private readonly IModuleDefinitionImportExportService _moduleDefinitionImportExportService;
 		/// <summary>
-		/// Prefix of export file names; the export action and the job lookup both read it, so both
-		/// stay in step.
+		/// Prefix of export file names.
 		/// </summary>
 		private readonly string ObjectName = "moduledefinition";
 
@@ -120,13 +119,10 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 			{
 				var appId = applicationId ?? user.ApplicationId;
 				var file = string.Empty;
-				//In case of exporting action, we will get file name based on current date
+				//In case of exporting action, id is the export's file name
 				if (actionName == "export")
 				{
-					// This must produce the same name as the export action; a status query on a
-					// later day than the export computes a different file name.
-					var date = DateTime.Now.ToString("yyyyMMdd");
-					file = $"{ObjectName}_{date}.json";
+					file = id;
 				}
 				return BuildJobResponse(appId, id, file);
 			});

@@ -21,7 +21,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 		private readonly IHostEnvironment _hostEnvironment;
 		private readonly IPageContentImportExportService _pageContentImportExportService;
 		/// <summary>
-		/// Prefix of export file names, shared by the export action and the job lookup.
+		/// Prefix of export file names.
 		/// </summary>
 		private readonly string ObjectName = "pagecontents";
 
@@ -116,13 +116,10 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 			{
 				var appId = applicationId ?? user.ApplicationId;
 				var file = string.Empty;
-				//In case of exporting action, we will get file name based on current date
+				//In case of exporting action, id is the export's file name
 				if (actionName == "export")
 				{
-					// The name must match the one used in ExportPageContentJson and is only equal
-					// on the same local day.
-					var date = DateTime.Now.ToString("yyyyMMdd");
-					file = $"{ObjectName}_{date}.json";
+					file = id;
 				}
 				return BuildJobResponse(appId, id, file);
 			});

@@ -26,8 +26,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         private readonly IHostEnvironment _hostEnvironmentenv;
         private readonly IPageContentTemplateImportExportService _pageContentTemplateImportExportService;
         /// <summary>
-        /// Prefix of export file names; status lookups rebuild the same name, so changing it breaks
-        /// lookups of earlier exports.
+        /// Prefix of export file names.
         /// </summary>
         private readonly string ObjectName = "pagecontenttemplate";
 
@@ -112,14 +111,11 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
                 var appId = applicationId ?? user.ApplicationId;
 
                 var exportFileName = string.Empty;
-                // Only the lowercase "export" yields a file name; "Export" or "import" leaves it
-                // empty.
+                // Only the lowercase "export" takes id as the export's file name; "Export" or
+                // "import" leaves it empty.
                 if (actionName == "export")
                 {
-                    // The name is rebuilt from today's date, so checking an export after midnight
-                    // names a different file than the job wrote.
-                    var date = DateTime.Now.ToString("yyyyMMdd");
-                    exportFileName = $"{ObjectName}_{date}.json";
+                    exportFileName = id;
                 }
 
                 return BuildJobResponse(appId, id, exportFileName);

@@ -27,8 +27,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         private readonly IHostEnvironment _hostEnvironment;
         private readonly IPortalNavigationImportExportService _navigationImportExportService;
         /// <summary>
-        /// Prefix of export file names; status lookups rebuild the same name, so the two must stay
-        /// equal.
+        /// Prefix of export file names.
         /// </summary>
         private readonly string ObjectName = "portal-navigations";
 
@@ -109,13 +108,11 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
                 var appId = applicationId ?? user.ApplicationId;
 
                 var exportFileName = string.Empty;
-                // The comparison is case-sensitive, so only "export" yields a file name.
+                // The comparison is case-sensitive, so only "export" takes id as the export's
+                // file name.
                 if (actionName == "export")
                 {
-                    // Rebuilt from the current date, so a status check on a later day points at
-                    // another file than the job wrote.
-                    var date = DateTime.Now.ToString("yyyyMMdd");
-                    exportFileName = $"{ObjectName}_{date}.json";
+                    exportFileName = id;
                 }
 
                 return BuildJobResponse(appId, id, exportFileName);
