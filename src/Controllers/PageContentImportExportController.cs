@@ -51,10 +51,10 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 		[ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
 		public async Task<IActionResult> ExportPageContentJson([FromQuery] bool force, [FromBody] PageContentQueryModel queryModel)
 		{
-			return await ExecuteFunction(async (user, appicationId) =>
+			return await ExecuteFunction(async (user, applicationId) =>
 			{
 				// The caller's application id overrides the user's own when it is supplied.
-				var appId = appicationId ?? user.ApplicationId;
+				var appId = applicationId ?? user.ApplicationId;
 				// One name per local day, for example pagecontents_20220927.json; a second export
 				// that day targets the same file.
 				var date = DateTime.Now.ToString("yyyyMMdd");
@@ -86,9 +86,9 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 		[ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
 		public async Task<IActionResult> ImportPageContentJson([FromForm] PageContentJsonImportRequestModel model)
 		{
-			return await ExecuteFunction(async (actor, applicationId) =>
+			return await ExecuteFunction(async (user, applicationId) =>
 			{
-				var appId = applicationId ?? actor.ApplicationId;
+				var appId = applicationId ?? user.ApplicationId;
 				// The job reads the stored file by path, so storing has to finish before Enqueue.
 				var res = BuildJobResponseImport(appId, "ImportJsonPageContent", model.File);
 				var jobId = BackgroundJob.Enqueue(() => _pageContentImportExportService.ImportJsonPageContent(appId, res.FilePath));

@@ -23,17 +23,17 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
     [ApiController]
     public class PageContentTemplateImportExportController : JobBaseController
     {
-        private readonly IHostEnvironment _hostEnvironmentenv;
+        private readonly IHostEnvironment _hostEnvironment;
         private readonly IPageContentTemplateImportExportService _pageContentTemplateImportExportService;
         /// <summary>
         /// Prefix of export file names.
         /// </summary>
         private readonly string ObjectName = "pagecontenttemplate";
 
-        public PageContentTemplateImportExportController(IHostEnvironment hostEnvironmentenv, IPageContentTemplateImportExportService pageContentTemplateImportExportService, 
-            IHttpRequestHelper httpRequestHelper, ILogger<PageContentTemplateImportExportController> logger) : base(hostEnvironmentenv, httpRequestHelper, logger)
+        public PageContentTemplateImportExportController(IHostEnvironment hostEnvironment, IPageContentTemplateImportExportService pageContentTemplateImportExportService, 
+            IHttpRequestHelper httpRequestHelper, ILogger<PageContentTemplateImportExportController> logger) : base(hostEnvironment, httpRequestHelper, logger)
         {
-            _hostEnvironmentenv = hostEnvironmentenv;
+            _hostEnvironment = hostEnvironment;
             _pageContentTemplateImportExportService = pageContentTemplateImportExportService;
         }
 
