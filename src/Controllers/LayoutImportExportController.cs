@@ -111,7 +111,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns></returns>
         [HttpGet("jobs/{actionName}/{id}")]
 		[ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
-		public async Task<IActionResult> GetIndexerJobInfo(string actionName, string id)
+		public async Task<IActionResult> GetJobInfo(string actionName, string id)
 		{
 			return await ExecuteFunction(async (user, applicationId) =>
 			{
@@ -143,7 +143,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns></returns>
         [HttpPost("decrypt-json")]
         [ProducesResponseType(typeof(ResponseList<LayoutResponseModel>), StatusCodes.Status200OK)]
-        public async Task<IActionResult> LayoutJson([FromForm] LayoutJsonImportRequestModel model)
+        public async Task<IActionResult> DecryptLayoutJson([FromForm] LayoutJsonImportRequestModel model)
         {
             return await ExecuteFunction(async (user, applicationId) =>
             {

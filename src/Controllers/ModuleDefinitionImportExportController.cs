@@ -113,7 +113,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns></returns>
         [HttpGet("jobs/{actionName}/{id}")]
 		[ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
-		public async Task<IActionResult> GetIndexerJobInfo(string actionName, string id)
+		public async Task<IActionResult> GetJobInfo(string actionName, string id)
 		{
 			return await ExecuteFunction(async (user, applicationId) =>
 			{
@@ -143,7 +143,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns></returns>
         [HttpPost("decrypt-json")]
 		[ProducesResponseType(typeof(ResponseList<ModuleDefinitionEntity>), StatusCodes.Status200OK)]
-		public async Task<IActionResult> LayoutJson([FromForm] ModuleDefinitionJsonImportRequestModel model)
+		public async Task<IActionResult> DecryptModuleDefinitionJson([FromForm] ModuleDefinitionJsonImportRequestModel model)
 		{
 			return await ExecuteFunction(async (user, applicationId) =>
 			{

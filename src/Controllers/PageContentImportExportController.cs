@@ -110,7 +110,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns></returns>
         [HttpGet("jobs/{actionName}/{id}")]
 		[ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
-		public async Task<IActionResult> GetIndexerJobInfo(string actionName, string id)
+		public async Task<IActionResult> GetJobInfo(string actionName, string id)
 		{
 			return await ExecuteFunction(async (user, applicationId) =>
 			{
@@ -140,7 +140,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns></returns>
         [HttpPost("decrypt-json")]
 		[ProducesResponseType(typeof(ResponseList<PageContentResponseModel>), StatusCodes.Status200OK)]
-		public async Task<IActionResult> LayoutJson([FromForm] PageContentJsonImportRequestModel model)
+		public async Task<IActionResult> DecryptPageContentJson([FromForm] PageContentJsonImportRequestModel model)
 		{
 			return await ExecuteFunction(async (user, applicationId) =>
 			{

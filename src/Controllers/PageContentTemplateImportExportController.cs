@@ -104,7 +104,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <param name="actionName">Import | Export</param>
         [HttpGet("jobs/{actionName}/{id}")]
         [ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
-        public async Task<IActionResult> GetIndexerJobInfo(string actionName, string id)
+        public async Task<IActionResult> GetJobInfo(string actionName, string id)
         {
             var result = await ExecuteFunction<JobResponse>(async (user, applicationId) =>
             {
@@ -130,7 +130,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// </summary>
         [HttpPost("decrypt-json")]
         [ProducesResponseType(typeof(ResponseList<PageContentTemplateResponseModel>), StatusCodes.Status200OK)]
-        public async Task<IActionResult> LayoutJson([FromForm] PageContentTemplateRequestModel model)
+        public async Task<IActionResult> DecryptPageContentTemplateJson([FromForm] PageContentTemplateRequestModel model)
         {
             var result = await ExecuteFunction(async (user, applicationId) =>
             {

@@ -71,7 +71,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <returns>Return queued job information</returns>
         [HttpPost("export-json")]
         [ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
-        public async Task<IActionResult> ExportLayoutJson([FromQuery] bool force, [FromBody] PortalNavigationQueryModel queryModel)
+        public async Task<IActionResult> ExportNavigationJson([FromQuery] bool force, [FromBody] PortalNavigationQueryModel queryModel)
         {
             var result = await ExecuteFunction<JobResponse>(async (user, applicationId) =>
             {
@@ -101,7 +101,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// <param name="actionName">Import | Export</param>
         [HttpGet("jobs/{actionName}/{id}")]
         [ProducesResponseType(typeof(ResponseObject<JobResponse>), StatusCodes.Status200OK)]
-        public async Task<IActionResult> GetIndexerJobInfo(string actionName, string id)
+        public async Task<IActionResult> GetJobInfo(string actionName, string id)
         {
             var result = await ExecuteFunction<JobResponse>(async (user, applicationId) =>
             {
@@ -127,7 +127,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
         /// </summary>
         [HttpPost("decrypt-json")]
         [ProducesResponseType(typeof(ResponseList<PortalNavigationEntity>), StatusCodes.Status200OK)]
-        public async Task<IActionResult> LayoutJson([FromForm] NavigationJsonImportRequestModel model)
+        public async Task<IActionResult> DecryptNavigationJson([FromForm] NavigationJsonImportRequestModel model)
         {
             var result = await ExecuteFunction(async (user, applicationId) =>
             {
