@@ -29,7 +29,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 			IHostEnvironment hostEnvironment,
 			IPageContentImportExportService pageContentImportExportService,
 			IHttpRequestHelper httpRequestHelper,
-			ILogger<PortalNavigationImportExportController> logger) : base(hostEnvironment, httpRequestHelper, logger)
+			ILogger<PageContentImportExportController> logger) : base(hostEnvironment, httpRequestHelper, logger)
 		{
 			_hostEnvironment = hostEnvironment;
 			_pageContentImportExportService = pageContentImportExportService;
