@@ -151,8 +151,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
                 // The "decrypt" argument marks the upload as a decryption input; decryption runs
                 // in the request and returns its result directly instead of queueing a job.
                 var tempFile = SaveFileToDirectory(appId, model.File, "decrypt");
-                var rs = await _layoutImportExportService.DecryptJsonLayouts(tempFile);
-                return rs;
+                return await _layoutImportExportService.DecryptJsonLayouts(tempFile);
             });
         }
     }

@@ -150,8 +150,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 				var appId = applicationId ?? user.ApplicationId;
 				// Decryption happens in the request itself, and its result is the response body.
 				var tempFile = SaveFileToDirectory(appId, model.File, "decrypt");
-				var rs = await _moduleDefinitionImportExportService.DecryptJsonModuleDefinitions(tempFile);
-				return rs;
+				return await _moduleDefinitionImportExportService.DecryptJsonModuleDefinitions(tempFile);
 			});
 		}
 

@@ -147,8 +147,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 				var appId = applicationId ?? user.ApplicationId;
 				// Decrypted in the request, without a background job.
 				var tempFile = SaveFileToDirectory(appId, model.File, "decrypt");
-				var rs = await _pageContentImportExportService.DecryptJsonPageContent(tempFile);
-				return rs;
+				return await _pageContentImportExportService.DecryptJsonPageContent(tempFile);
 			});
 		}
 	}
