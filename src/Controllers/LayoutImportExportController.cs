@@ -100,7 +100,7 @@ namespace GALREVAN.WidgetMng.Apis.Controllers
 		}
 
         /// <summary>
-        /// Get job infomation by its moniker.
+        /// Get job information by its id, or an export by its file name.
         /// </summary>
         /// <remarks>
         ///
